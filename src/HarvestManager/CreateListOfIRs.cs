@@ -82,8 +82,10 @@ namespace HarvestManager
 		/// </summary>
 		private void getIRList()
 		{
-			foreach(string folder in IRDirectories)
+			foreach(string listed in IRDirectories)
 			{
+				// Mono lists an entry as "folder\/name"; the name then follows the last backslash.
+				string folder = listed.Replace(@"\/", @"\");
 				ListOfIRs.RecordRow ir = listOfIRs.Record.NewRecordRow();
 				ir.SetParentRow(null); // Must be an orphan row
 				int posLastBackSlash = folder.LastIndexOf(@"\");
