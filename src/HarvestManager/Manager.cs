@@ -261,7 +261,7 @@ namespace HarvestManager
                         row.metadataPrefix = "oai_dc";
                         // The format is cut to the length of the repository's granularity, e.g.
                         // "YYYY-MM-DD" (10 chars) gives "yyyy-MM-dd".
-                        string format = ("yyyy-MM-ddThh:mm:ssZ").Substring(0, CurrentIR.granularity.Length);
+                        string format = ("yyyy-MM-ddTHH:mm:ssZ").Substring(0, CurrentIR.granularity.Length);
 
 
                         switch (CurrentIRHarvestSettings.HarvestOptions[0].DateStampOption)
@@ -423,7 +423,7 @@ namespace HarvestManager
 
 				string fileName = ListIdentifierRow.sender     + 
                                 "GetRecord\\"                    + 
-                                urlFilter (identifiers.header.identifier) + 
+                                identifiers.header.datestamp.Substring(0, 10) + "\\" + CreateCache(identifiers.header.identifier) + 
                                 "."                            + 
                                 ListIdentifierRow.metadataPrefix           +
                                 ".xml";
