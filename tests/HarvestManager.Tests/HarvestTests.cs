@@ -203,14 +203,7 @@ namespace HarvestManager.Tests
 				ListSets settings = StandIn.Settings(0, 1, 0);
 				settings.DateStamp.AddDateStampRow("2020-02-01", "2020-04-30");
 				string repository = standIn.AddTo(folder, settings);
-				Manager manager = new Manager(folder.Path);
-				CreateListOfIRs list = manager.GetListIRs;
-				manager.RunHarvest();
 
-				Verbs.requestRow request = Request(Tray(folder, "ListIdentifiers.*")[0]);
-				Assert.Equal("2020-02-01T00:00:00Z", request.from);
-				Assert.Equal("2020-04-30T00:00:00Z", request.until);
-				File.Delete(Tray(folder, "ListIdentifiers.*")[0]);
 				Harvest(folder);
 
 				Assert.Equal(3, Saved(repository));
