@@ -38,13 +38,22 @@ namespace HarvestManager.Tests
 		}
 
 		/// <summary>
-		/// Prepares the harvest and works the tray off, pass after pass, until it is empty.
+		/// Lists the repositories, as the main window does, and prepares the harvest.
 		/// </summary>
-		private static Manager Harvest(BaseFolder folder)
+		private static Manager Prepare(BaseFolder folder)
 		{
 			Manager manager = new Manager(folder.Path);
 			CreateListOfIRs list = manager.GetListIRs;
 			manager.RunHarvest();
+			return manager;
+		}
+
+		/// <summary>
+		/// Prepares the harvest and works the tray off, pass after pass, until it is empty.
+		/// </summary>
+		private static Manager Harvest(BaseFolder folder)
+		{
+			Manager manager = Prepare(folder);
 			for (int pass = 0; pass < 20 && Tray(folder, "*.xml").Length > 0; pass++)
 			{
 				manager.tempF();
@@ -60,10 +69,7 @@ namespace HarvestManager.Tests
 			using (BaseFolder folder = new BaseFolder())
 			{
 				string repository = standIn.AddTo(folder, StandIn.Settings(0, 0, 0));
-				Manager manager = new Manager(folder.Path);
-				CreateListOfIRs list = manager.GetListIRs;
-
-				manager.RunHarvest();
+				Prepare(folder);
 
 				string[] tray = Tray(folder, "ListIdentifiers.oai_dc.*.001.xml");
 				Assert.Single(tray);
@@ -87,9 +93,7 @@ namespace HarvestManager.Tests
 			using (BaseFolder folder = new BaseFolder())
 			{
 				string repository = standIn.AddTo(folder, StandIn.Settings(0, 0, 0));
-				Manager manager = new Manager(folder.Path);
-				CreateListOfIRs list = manager.GetListIRs;
-				manager.RunHarvest();
+				Manager manager = Prepare(folder);
 
 				manager.tempF();
 				// The first page queues a GetRecord per identifier and the request for the next page.
@@ -123,9 +127,7 @@ namespace HarvestManager.Tests
 				string url = "http://127.0.0.1:" + StandIn.FreePort() + "/oai";
 				string repository = folder.AddRepository("Silent", BaseFolder.Identify(url, url, "2020-01-01", "YYYY-MM-DD"));
 				StandIn.Settings(0, 0, 0).WriteXml(Path.Combine(repository, "ListSets.xml"));
-				Manager manager = new Manager(folder.Path);
-				CreateListOfIRs list = manager.GetListIRs;
-				manager.RunHarvest();
+				Manager manager = Prepare(folder);
 
 				manager.tempF();
 
@@ -224,9 +226,7 @@ namespace HarvestManager.Tests
 
 				Assert.Equal(1, Saved(repository));
 				Assert.True(File.Exists(RecordFile(repository, "oai:standin:7", "2020-07-04")));
-				Manager manager = new Manager(folder.Path);
-				CreateListOfIRs list = manager.GetListIRs;
-				manager.RunHarvest();
+				Manager manager = Prepare(folder);
 				Assert.Equal("2020-07-04T12:00:01Z", Request(Tray(folder, "ListIdentifiers.*")[0]).from);
 				manager.tempF();
 				Assert.Empty(Tray(folder, "*.xml"));
