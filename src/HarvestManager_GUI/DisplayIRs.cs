@@ -28,7 +28,9 @@ namespace HarvestManager_GUI
 				manager = value;
 				CreateListOfIRs list = manager.GetListIRs;
 				// With no repositories the grid stays unbound and listOfIRs1 keeps its empty
-				// designer instance.
+				// designer instance, and it is disabled: under Mono an unbound grid throws when
+				// the focus leaves it.
+				dataGrid1.Enabled = list.listOfIRs.Record.Count!=0;
 				if(list.listOfIRs.Record.Count==0)
 					return;
 				listOfIRs1 = list.listOfIRs;

@@ -36,6 +36,24 @@ namespace HarvestManager.Tests
 		}
 
 		[Fact]
+		public void The_main_window_on_an_empty_base_folder_stays_open_when_the_focus_leaves_the_grid()
+		{
+			using (BaseFolder folder = new BaseFolder())
+			using (frmMain main = new frmMain(Directory.CreateDirectory(folder.Path).FullName))
+			{
+				main.Show();
+				Application.DoEvents();
+				Find(main, "buttonPrepare").Focus();
+				((Button)Find(main, "buttonPrepare")).PerformClick();
+				Find(main, "button1").Focus();
+				((Button)Find(main, "button1")).PerformClick();
+				Application.DoEvents();
+				Assert.True(main.Visible);
+				Assert.Empty(Directory.GetFiles(Path.Combine(folder.Path, "Tray")));
+			}
+		}
+
+		[Fact]
 		public void The_settings_saved_in_frmIdentifier_are_what_RunHarvest_follows()
 		{
 			using (StandIn standIn = new StandIn())
