@@ -15,6 +15,21 @@ namespace HarvestManager.Tests
 			return System.IO.Path.Combine(Path, "Institutional repositories", name);
 		}
 
+		/// <summary>
+		/// The requests waiting in the tray.
+		/// </summary>
+		public string[] Tray(string pattern)
+		{
+			return Directory.GetFiles(System.IO.Path.Combine(Path, "Tray"), pattern);
+		}
+
+		public static Verbs.requestRow Request(string trayFile)
+		{
+			Verbs verbs = new Verbs();
+			verbs.ReadXml(trayFile);
+			return verbs.request[0];
+		}
+
 		public string AddRepository(string name, string identifyXml)
 		{
 			string folder = Repository(name);

@@ -14,18 +14,6 @@ namespace HarvestManager.Tests
 {
 	public class HarvestTests
 	{
-		private static string[] Tray(BaseFolder folder, string pattern)
-		{
-			return Directory.GetFiles(Path.Combine(folder.Path, "Tray"), pattern);
-		}
-
-		private static Verbs.requestRow Request(string trayFile)
-		{
-			Verbs verbs = new Verbs();
-			verbs.ReadXml(trayFile);
-			return verbs.request[0];
-		}
-
 		private static string RecordFile(string repository, string identifier, string datestamp)
 		{
 			string sha1 = BitConverter.ToString(SHA1.Create().ComputeHash(Encoding.UTF8.GetBytes(identifier))).Replace("-", "");
@@ -54,11 +42,11 @@ namespace HarvestManager.Tests
 		private static Manager Harvest(BaseFolder folder)
 		{
 			Manager manager = Prepare(folder);
-			for (int pass = 0; pass < 20 && Tray(folder, "*.xml").Length > 0; pass++)
+			for (int pass = 0; pass < 20 && folder.Tray("*.xml").Length > 0; pass++)
 			{
 				manager.tempF();
 			}
-			Assert.Empty(Tray(folder, "*.xml"));
+			Assert.Empty(folder.Tray("*.xml"));
 			return manager;
 		}
 
@@ -71,9 +59,9 @@ namespace HarvestManager.Tests
 				string repository = standIn.AddTo(folder, StandIn.Settings(0, 0, 0));
 				Prepare(folder);
 
-				string[] tray = Tray(folder, "ListIdentifiers.oai_dc.*.001.xml");
+				string[] tray = folder.Tray("ListIdentifiers.oai_dc.*.001.xml");
 				Assert.Single(tray);
-				Verbs.requestRow request = Request(tray[0]);
+				Verbs.requestRow request = BaseFolder.Request(tray[0]);
 				Assert.Equal("ListIdentifiers", request.verb);
 				Assert.Equal(standIn.URL, request.request_Text);
 				Assert.EndsWith("\\Institutional repositories\\Stand-in\\", request.sender);
@@ -97,10 +85,10 @@ namespace HarvestManager.Tests
 
 				manager.tempF();
 				// The first page queues a GetRecord per identifier and the request for the next page.
-				Assert.Equal(3, Tray(folder, "GetRecord.*").Length);
-				string[] next = Tray(folder, "ListIdentifiers.*");
+				Assert.Equal(3, folder.Tray("GetRecord.*").Length);
+				string[] next = folder.Tray("ListIdentifiers.*");
 				Assert.Single(next);
-				Assert.StartsWith("3|oai_dc|2020-01-01T00:00:00Z|", Request(next[0]).ResumptionToken);
+				Assert.StartsWith("3|oai_dc|2020-01-01T00:00:00Z|", BaseFolder.Request(next[0]).ResumptionToken);
 
 				Harvest(folder);
 
@@ -131,7 +119,7 @@ namespace HarvestManager.Tests
 
 				manager.tempF();
 
-				Assert.Empty(Tray(folder, "*.xml"));
+				Assert.Empty(folder.Tray("*.xml"));
 				Assert.Single(Directory.GetFiles(Path.Combine(folder.Path, "Tray", "Delayed"), "ListIdentifiers.oai_dc.*.xml"));
 				string log = File.ReadAllText(Path.Combine(folder.Path, DateTime.UtcNow.ToString("yyyyMMdd") + ".Progress.log"));
 				Assert.Contains("Cannot verb ListIdentifier for " + url, log);
@@ -173,7 +161,7 @@ namespace HarvestManager.Tests
 				Assert.True(stop.Join(TimeSpan.FromSeconds(20)));
 				Thread.Sleep(500);
 				// The request under way is given up to Delayed; the others wait in the tray.
-				Assert.Equal(2, Tray(folder, "*.xml").Length);
+				Assert.Equal(2, folder.Tray("*.xml").Length);
 				Assert.Single(Directory.GetFiles(Path.Combine(folder.Path, "Tray", "Delayed")));
 			}
 			silent.Stop();
@@ -227,9 +215,9 @@ namespace HarvestManager.Tests
 				Assert.Equal(1, Saved(repository));
 				Assert.True(File.Exists(RecordFile(repository, "oai:standin:7", "2020-07-04")));
 				Manager manager = Prepare(folder);
-				Assert.Equal("2020-07-04T12:00:01Z", Request(Tray(folder, "ListIdentifiers.*")[0]).from);
+				Assert.Equal("2020-07-04T12:00:01Z", BaseFolder.Request(folder.Tray("ListIdentifiers.*")[0]).from);
 				manager.tempF();
-				Assert.Empty(Tray(folder, "*.xml"));
+				Assert.Empty(folder.Tray("*.xml"));
 				Assert.Empty(Directory.GetFiles(Path.Combine(folder.Path, "Tray", "Delayed")));
 			}
 		}
@@ -247,12 +235,12 @@ namespace HarvestManager.Tests
 
 				manager.RunHarvest();
 				manager.tempF();
-				Assert.Empty(Tray(folder, "*.xml"));
+				Assert.Empty(folder.Tray("*.xml"));
 
 				manager.OverwriteRecords = true;
 				manager.RunHarvest();
 				manager.tempF();
-				Assert.Equal(3, Tray(folder, "GetRecord.*").Length);
+				Assert.Equal(3, folder.Tray("GetRecord.*").Length);
 			}
 		}
 

@@ -49,7 +49,7 @@ namespace HarvestManager.Tests
 				((Button)Find(main, "button1")).PerformClick();
 				Application.DoEvents();
 				Assert.True(main.Visible);
-				Assert.Empty(Directory.GetFiles(Path.Combine(folder.Path, "Tray")));
+				Assert.Empty(folder.Tray("*"));
 			}
 		}
 
@@ -80,10 +80,9 @@ namespace HarvestManager.Tests
 				Assert.Equal("theses", settings.Set[0].setSpec);
 				manager.RunHarvest();
 
-				Verbs request = new Verbs();
-				request.ReadXml(Directory.GetFiles(Path.Combine(folder.Path, "Tray"), "ListIdentifiers.*")[0]);
-				Assert.Equal("2020-02-01T00:00:00Z", request.request[0].from);
-				Assert.Equal("2020-04-30T00:00:00Z", request.request[0].until);
+				Verbs.requestRow request = BaseFolder.Request(folder.Tray("ListIdentifiers.*")[0]);
+				Assert.Equal("2020-02-01T00:00:00Z", request.from);
+				Assert.Equal("2020-04-30T00:00:00Z", request.until);
 			}
 		}
 
