@@ -180,12 +180,12 @@ namespace OaiRepository
 		private string ListIdentifiers(XmlTextWriter writer, NameValueCollection query)
 		{
 			string[] state;
+			int offset = 0;
 			string token = query["resumptionToken"];
 			if (token != null)
 			{
 				state = token.Split('|');
-				int number;
-				if (state.Length != 5 || !int.TryParse(state[0], out number)) return "badResumptionToken";
+				if (state.Length != 5 || !int.TryParse(state[0], out offset)) return "badResumptionToken";
 			}
 			else
 			{
@@ -205,7 +205,6 @@ namespace OaiRepository
 				if (Given(state[4]) && setSpecs.IndexOf(" " + state[4] + " ") == -1) continue;
 				matches.Add(record);
 			}
-			int offset = int.Parse(state[0]);
 			if (matches.Count == 0) return "noRecordsMatch";
 			if (offset >= matches.Count) return "badResumptionToken";
 
