@@ -203,7 +203,8 @@ namespace HarvestManager
 
 			writer.WriteStartElement("ListSets");
 			ResumptionToken token = null;
-			// Pages through the set list, following resumption tokens until none is returned.
+			// Pages through the set list, following resumption tokens until none is returned or a
+			// page cannot be fetched.
 			do 
 			{
 				ListSet list = GetListSets(token);
@@ -221,6 +222,7 @@ namespace HarvestManager
 					}
 					token = list.token;
 				}
+				else token = null;
 			} while (token != null);
 
 			writer.WriteEndElement();//</ListSets>
@@ -274,8 +276,9 @@ namespace HarvestManager
                                 string from = CurrentIRHarvestSettings.DateStamp[0].from;
                                 string until = CurrentIRHarvestSettings.DateStamp[0].until;
 
-                                row.from = DateTime.Parse(from).ToString(format); ;
-                                row.until = DateTime.Parse(until).ToString(format);
+                                // A bound that is not given stays null and is left out of the request.
+                                row.from = (from == null) ? null : DateTime.Parse(from).ToString(format); ;
+                                row.until = (until == null) ? null : DateTime.Parse(until).ToString(format);
                                 break;
                         }
 
@@ -612,6 +615,9 @@ namespace HarvestManager
 			{
 				ReportEvent.Event = "Could not save " + finalFileName;
 				ReportEvent.exception = e;
+				// The file is released; when the disk failed, closing fails again but still
+				// releases it.
+				try { if (writer != null) writer.Close(); } catch (IOException) {}
 				return;
 			} 
 			finally 

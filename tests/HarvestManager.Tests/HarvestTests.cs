@@ -108,6 +108,54 @@ namespace HarvestManager.Tests
 		}
 
 		[Fact]
+		public void RunHarvest_keeps_the_sets_it_got_when_a_later_page_of_sets_fails()
+		{
+			// This repository gives a first page of sets with a resumption token, and an OAI-PMH
+			// error for everything else.
+			HttpListener paging = new HttpListener();
+			string url = "http://127.0.0.1:" + StandIn.FreePort() + "/";
+			paging.Prefixes.Add(url);
+			paging.Start();
+			Thread serve = new Thread(delegate()
+			{
+				try
+				{
+					while (true)
+					{
+						HttpListenerContext context = paging.GetContext();
+						string answer = (context.Request.QueryString["verb"] == "ListSets" && context.Request.QueryString["resumptionToken"] == null)
+							? "<ListSets><set><setSpec>first</setSpec><setName>First</setName></set><resumptionToken>page2</resumptionToken></ListSets>"
+							: "<error code=\"badResumptionToken\">Unknown token</error>";
+						byte[] body = Encoding.UTF8.GetBytes("<OAI-PMH xmlns=\"http://www.openarchives.org/OAI/2.0/\">" + answer + "</OAI-PMH>");
+						context.Response.OutputStream.Write(body, 0, body.Length);
+						context.Response.Close();
+					}
+				}
+				catch (Exception)
+				{
+					// stopped
+				}
+			});
+			serve.IsBackground = true;
+			serve.Start();
+			using (BaseFolder folder = new BaseFolder())
+			{
+				string repository = folder.AddRepository("Paging", BaseFolder.Identify(url + "oai", url + "oai", "2020-01-01", "YYYY-MM-DD"));
+				StandIn.Settings(0, 0, 0).WriteXml(Path.Combine(repository, "ListSets.xml"));
+				Thread prepare = new Thread(delegate() { Prepare(folder); });
+				prepare.IsBackground = true;
+				prepare.Start();
+
+				Assert.True(prepare.Join(TimeSpan.FromSeconds(20)));
+				XmlDocument sets = new XmlDocument();
+				sets.Load(Path.Combine(repository, "Search tables and weights", "ListSets.xml"));
+				Assert.Equal("first", sets.SelectSingleNode("OAI-PMH/ListSets/set/setSpec").InnerText);
+				Assert.Single(folder.Tray("ListIdentifiers.*"));
+			}
+			paging.Abort();
+		}
+
+		[Fact]
 		public void A_repository_that_does_not_answer_sends_the_request_to_Delayed_with_the_cause_logged()
 		{
 			using (BaseFolder folder = new BaseFolder())
@@ -184,20 +232,23 @@ namespace HarvestManager.Tests
 			}
 		}
 
-		[Fact]
-		public void DateStampOption_1_harvests_between_the_settings_from_and_until()
+		[Theory]
+		[InlineData("2020-02-01", "2020-04-30", "oai:standin:4", "2020-04-01")]
+		// With no until, the range is open upwards.
+		[InlineData("2020-05-01", null, "oai:standin:7", "2020-07-04")]
+		public void DateStampOption_1_harvests_between_the_settings_from_and_until(string from, string until, string identifier, string datestamp)
 		{
 			using (StandIn standIn = new StandIn())
 			using (BaseFolder folder = new BaseFolder())
 			{
 				ListSets settings = StandIn.Settings(0, 1, 0);
-				settings.DateStamp.AddDateStampRow("2020-02-01", "2020-04-30");
+				settings.DateStamp.AddDateStampRow(from, until);
 				string repository = standIn.AddTo(folder, settings);
 
 				Harvest(folder);
 
 				Assert.Equal(3, Saved(repository));
-				Assert.True(File.Exists(RecordFile(repository, "oai:standin:4", "2020-04-01")));
+				Assert.True(File.Exists(RecordFile(repository, identifier, datestamp)));
 			}
 		}
 
