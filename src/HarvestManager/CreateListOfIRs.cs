@@ -99,8 +99,16 @@ namespace HarvestManager
 				{
 					//Read the XML
 					XmlDocument docIdentifyXML = new XmlDocument();
-					// A malformed Identify.xml throws here and ends the whole scan.
-					docIdentifyXML.Load(fileIdentifyXML);
+					try
+					{
+						docIdentifyXML.Load(fileIdentifyXML);
+					}
+					catch(XmlException)
+					{
+						// A malformed or partly written Identify.xml counts as one without a
+						// baseURL: this repository is left out and the scan continues.
+						docIdentifyXML = new XmlDocument();
+					}
 
 					string baseURL = GetXmlWithXpath(docIdentifyXML, "ns:OAI-PMH/ns:Identify/ns:baseURL");
 					if(baseURL != null)
@@ -109,6 +117,9 @@ namespace HarvestManager
 						string request = GetXmlWithXpath(docIdentifyXML, "ns:OAI-PMH/ns:request");
 						string origin = (request == null) ? baseURL : request;
 						int removeOrigin = origin.IndexOf(@"/", 8);
+						// With no slash after the host part, the path is empty.
+						if (removeBaseURL == -1) removeBaseURL = baseURL.Length;
+						if (removeOrigin == -1) removeOrigin = origin.Length;
 						string url = baseURL.Substring(0, removeBaseURL) + origin.Substring(removeOrigin);
 						ir.URL = url;
 						ir.Name = irName;

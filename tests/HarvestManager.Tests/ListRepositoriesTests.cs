@@ -15,10 +15,13 @@ namespace HarvestManager.Tests
 				File.WriteAllText(Path.Combine(harvested, "DateStamp.txt"), "2021-05-06T07:08:09Z");
 				folder.AddRepository("_Hidden", BaseFolder.Identify("http://hidden.example.org/oai", "http://hidden.example.org/oai", "2020-01-01", "YYYY-MM-DD"));
 				folder.AddRepository("NoIdentify", null);
+				folder.AddRepository("NoPath", BaseFolder.Identify("http://nopath.example.org", "http://nopath.example.org", "2020-01-01", "YYYY-MM-DD"));
+				string broken = BaseFolder.Identify("http://broken.example.org/oai", "http://broken.example.org/oai", "2020-01-01", "YYYY-MM-DD");
+				folder.AddRepository("Broken", broken.Substring(0, broken.Length / 2));
 
 				ListOfIRs list = new Manager(folder.Path).GetListIRs.listOfIRs;
 
-				Assert.Equal(2, list.Record.Count);
+				Assert.Equal(3, list.Record.Count);
 				ListOfIRs.RecordRow ready = list.Record.FindByName("Ready");
 				Assert.True(ready.IsReady);
 				Assert.Equal("http://repository.example.org/cgi/oai2", ready.URL);
@@ -29,6 +32,7 @@ namespace HarvestManager.Tests
 				Assert.Equal("2020-01-01", File.ReadAllText(Path.Combine(folder.Repository("Ready"), "DateStamp.txt")));
 				Assert.Equal("2021-05-06T07:08:09Z", list.Record.FindByName("Harvested").LastHarvest);
 				Assert.Null(list.Record.FindByName("_Hidden"));
+				Assert.Equal("http://nopath.example.org", list.Record.FindByName("NoPath").URL);
 
 				Assert.True(Directory.Exists(Path.Combine(folder.Path, "Tray", "Delayed")));
 				Assert.True(Directory.Exists(Path.Combine(folder.Repository("Ready"), "GetRecord")));
