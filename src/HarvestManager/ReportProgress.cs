@@ -11,6 +11,14 @@ namespace HarvestManager
 	public class ReportProgress
 	{
 		private string baseDirectory;
+
+		/// <summary>
+		/// Today's file, so a process that runs past UTC midnight goes on in the next day's file.
+		/// </summary>
+		private string LogFile
+		{
+			get {return baseDirectory + DateTime.UtcNow.ToString("yyyyMMdd") + ".Progress.log";}
+		}
         
 		public string Event 
 		{
@@ -25,8 +33,7 @@ namespace HarvestManager
 		public ReportProgress(string folder) 
 		{
             
-			string dateStamp = DateTime.UtcNow.ToString("yyyyMMdd");
-			baseDirectory = folder +dateStamp+".Progress.log";
+			baseDirectory = folder;
 			writeEvent ("+--------------------------------+\r\n|  OAI Harvester Manager logfile   |\r\n+--------------------------------+");
             
 		}
@@ -37,16 +44,16 @@ namespace HarvestManager
 		/// </summary>
 		private void writeEvent(string text) 
 		{
-			StreamWriter sw = new StreamWriter(baseDirectory, true, Encoding.UTF8);
-			sw.WriteLine(DateTime.UtcNow.ToString("hh:mm:ss.ffff") + "\r\n" + text + "\r\n\r\n");
+			StreamWriter sw = new StreamWriter(LogFile, true, Encoding.UTF8);
+			sw.WriteLine(DateTime.UtcNow.ToString("HH:mm:ss.ffff") + "\r\n" + text + "\r\n\r\n");
 			sw.Close();
 			sw=null;
 		}
 
 		private void writeException(Exception e)
 		{
-			StreamWriter sw = new StreamWriter(baseDirectory, true, Encoding.UTF8);
-			sw.WriteLine(DateTime.UtcNow.ToString("hh:mm:ss"));
+			StreamWriter sw = new StreamWriter(LogFile, true, Encoding.UTF8);
+			sw.WriteLine(DateTime.UtcNow.ToString("HH:mm:ss"));
 			sw.WriteLine(e.Message);
 			sw.WriteLine(e.Source);
 			sw.WriteLine(e.StackTrace);
