@@ -378,6 +378,9 @@ namespace HarvestManager_GUI
 			settings.DateStamp.Clear();
 			if (textFrom.Text.Length > 0 || textUntil.Text.Length > 0)
 				settings.DateStamp.AddDateStampRow(textFrom.Text.Length > 0 ? textFrom.Text : null, textUntil.Text.Length > 0 ? textUntil.Text : null);
+			// Between with neither date given is saved as from the last harvest on: RunHarvest
+			// needs a DateStamp row for a range.
+			if (settings.DateStamp.Count == 0) options.DateStampOption = 0;
 
 			settings.AcceptChanges();
 			settings.WriteXml(settingsFile);

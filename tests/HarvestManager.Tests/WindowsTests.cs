@@ -104,11 +104,14 @@ namespace HarvestManager.Tests
 					Assert.True(((ListView)Find(dialog, "listSets")).Items["theses"].Checked);
 					Assert.True(((RadioButton)Find(dialog, "radioCheckedSets")).Checked);
 					((RadioButton)Find(dialog, "radioAllSets")).Checked = true;
+					// Between, with neither date given.
+					((RadioButton)Find(dialog, "radioBetween")).Checked = true;
 					((Button)Find(dialog, "buttonOK")).PerformClick();
 				}
 				ListSets settings = new ListSets();
 				settings.ReadXml(Path.Combine(repository, "ListSets.xml"));
 				Assert.Equal(0, settings.HarvestOptions[0].SetOption);
+				Assert.Equal(0, settings.HarvestOptions[0].DateStampOption);
 			}
 		}
 	}
