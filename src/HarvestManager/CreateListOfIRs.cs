@@ -149,12 +149,11 @@ namespace HarvestManager
 					{
 						listOfIRs.Record.AddRecordRow(ir);
 					}
-					catch(Exception error)
+					catch(Exception)
 					{
 						// A row the table rejects on adding, such as a duplicate name, is dropped
 						// and the scan continues.
 						ir.IsReady = false;			
-						string temp = error.Message;
 					}
 				}
 			}

@@ -47,7 +47,6 @@ namespace HarvestManager
 			StreamWriter sw = new StreamWriter(LogFile, true, Encoding.UTF8);
 			sw.WriteLine(DateTime.UtcNow.ToString("HH:mm:ss.ffff") + "\r\n" + text + "\r\n\r\n");
 			sw.Close();
-			sw=null;
 		}
 
 		private void writeException(Exception e)
@@ -58,7 +57,6 @@ namespace HarvestManager
 			sw.WriteLine(e.Source);
 			sw.WriteLine(e.StackTrace);
 			sw.Close();
-			sw=null;
 		}
 	}
 }

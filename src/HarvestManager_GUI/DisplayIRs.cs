@@ -42,10 +42,8 @@ namespace HarvestManager_GUI
 					// change.
 					dataGrid1_CurrentCellChanged(null,null);
 				}
-				catch(Exception error)
+				catch(Exception)
 				{
-					string temp = error.Message;
-
 					// The retry repeats the same two steps, so a second failure is not caught
 					// here.
 					dataGrid1.DataMember ="Record";
@@ -166,8 +164,7 @@ namespace HarvestManager_GUI
 			if(textBox1.Text.Length==0) return;
 			// FindByName looks up the name shown in the text box; a name not in the table gives a
 			// null current IR.
-			ListOfIRs.RecordRow IRrecord = listOfIRs1.Record.FindByName(textBox1.Text);
-			manager.CurrentIR = IRrecord;
+			manager.CurrentIR = listOfIRs1.Record.FindByName(textBox1.Text);
 
 			frmIdentifier identifierDlg = new frmIdentifier(manager);
 			identifierDlg.ShowDialog(this);
