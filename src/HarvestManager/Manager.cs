@@ -49,7 +49,6 @@ namespace HarvestManager
 			// a dying thread.
 			set 
             {
-                bool start = true;
                 harvestIsActive = value;
                 
                 if (value == false) {
@@ -60,7 +59,7 @@ namespace HarvestManager
 						harvestThread = null;
 					}
 				}
-				else if (value == start) 
+				else
 				{//Start..
 					if (harvestThread == null)
 					{
@@ -75,23 +74,21 @@ namespace HarvestManager
 		{
 			set 
 			{
-                System.DateTime now = DateTime.UtcNow;
                 // The UTC time plus a per-instance counter keep names distinct within one second,
                 // e.g. counter 7 gives "007".
-                string bagage   = now.ToString("yyyyMMddThhmmss")+"Z";
+                string timeStamp = DateTime.UtcNow.ToString("yyyyMMddThhmmss")+"Z";
 				trayOrder++;
-				Verbs verb = value;
                 string fileName = TrayDirectory +
-                                verb.request[0].verb          +
+                                value.request[0].verb         +
                                 "."                             +
-                                verb.request[0].metadataPrefix  +
+                                value.request[0].metadataPrefix +
                                 "."                             +
-                                bagage                     +
+                                timeStamp                       +
                                 "."                             +
                                 trayOrder.ToString("000")       +
                                 ".xml";
 				
-                verb.WriteXml(fileName);
+                value.WriteXml(fileName);
 			}
 		}
 
@@ -101,7 +98,6 @@ namespace HarvestManager
             {
 				// The list is reloaded on every get. LastHarvest is refreshed from DateStamp.txt,
 				// then AcceptChanges marks those values as unchanged.
-				list = null; 
 				list = new CreateListOfIRs(this.IRDirectory);
 
 				foreach(ListOfIRs.RecordRow ir in list.listOfIRs.Record) {
@@ -212,12 +208,9 @@ namespace HarvestManager
 				{
 					foreach (OAI_LIST l in list.listset) 
 					{
-						
-						string spec = l.setSpec;
-						string name = l.setName;
 						writer.WriteStartElement("set");//	<set>
-						writer.WriteElementString("setSpec", spec);
-						writer.WriteElementString("setName", name);
+						writer.WriteElementString("setSpec", l.setSpec);
+						writer.WriteElementString("setName", l.setName);
 						writer.WriteEndElement();//	</set>
 					}
 					token = list.token;
@@ -277,7 +270,7 @@ namespace HarvestManager
                                 string until = CurrentIRHarvestSettings.DateStamp[0].until;
 
                                 // A bound that is not given stays null and is left out of the request.
-                                row.from = (from == null) ? null : DateTime.Parse(from).ToString(format); ;
+                                row.from = (from == null) ? null : DateTime.Parse(from).ToString(format);
                                 row.until = (until == null) ? null : DateTime.Parse(until).ToString(format);
                                 break;
                         }
@@ -437,8 +430,7 @@ namespace HarvestManager
                 // neither the normal nor the "Invalid." file exists.
                 if (OverwriteRecords || !OverwriteRecords && !File.Exists(fileName) && !File.Exists(fileNameBad))
                 {
-                    Boolean passed = passFilter(CurrentIRHarvestSettings, ListIdentifierRow.sender, setSpecs, subRow.dateStamp);
-                    if (passed) 
+                    if (passFilter(CurrentIRHarvestSettings, ListIdentifierRow.sender, setSpecs, subRow.dateStamp))
                         this.Request = subVerb;
                 }
 				subVerb.Clear();
@@ -486,8 +478,7 @@ namespace HarvestManager
             foreach (byte b in hash) 
                 sb.AppendFormat("{0:x2}", b);
 
-            string value = sb.ToString();
-            return value.ToUpper() ; 
+            return sb.ToString().ToUpper();
 		}
         
         /// <summary>
@@ -544,8 +535,7 @@ namespace HarvestManager
 					Directory.CreateDirectory(responsedir);
                 
 
-                string fileName1 = responsedir + fileName;
-				writer = new XmlTextWriter(fileName1, new UTF8Encoding(false));
+				writer = new XmlTextWriter(responsedir + fileName, new UTF8Encoding(false));
 				writer.WriteStartDocument();
 				writer.WriteStartElement("OAI-PMH");//<OAI-PMH>
 				writer.WriteAttributeString("xmlns", "http://www.openarchives.org/OAI/2.0/");//<OAI-PMH xmlns="http://www.openarchives.org/OAI/2.0/">
@@ -585,7 +575,7 @@ namespace HarvestManager
 				writer.WriteAttributeString("xsi:schemaLocation", //xsi:schemaLocation=
 					"http://www.openarchives.org/OAI/2.0/oai_dc/ http://www.openarchives.org/OAI/2.0/oai_dc.xsd");
 
-				OAI_DC dc = (OAI_DC) record.metadata;
+				OAI_DC dc = record.metadata;
 				AddElements(writer, dc.title, "title");
 				AddElements(writer, dc.subject, "subject");
 				AddElements(writer, dc.description, "description");
@@ -680,8 +670,7 @@ namespace HarvestManager
 					break;
 				default: 
 				{
-					int length = dateStamp.Length;
-					dateStamp = dateStamp.EndsWith("Z") ? dateStamp.Substring(0, length-1) : dateStamp;
+					dateStamp = dateStamp.EndsWith("Z") ? dateStamp.Substring(0, dateStamp.Length-1) : dateStamp;
 					break;
 				}
 			}
@@ -692,7 +681,7 @@ namespace HarvestManager
 		/// Returns the first stamp after the last harvest. With day granularity, 2020-03-05 gives
 		/// 2020-03-06; with seconds, 2020-03-05T10:00:00Z gives 2020-03-05T10:00:01Z.
 		/// </summary>
-		private string GetNextDateStamp(string lastHarvestDatestamp, string earliestDatestamp, string granuarity)
+		private string GetNextDateStamp(string lastHarvestDatestamp, string earliestDatestamp, string granularity)
 		{
 			// When nothing was harvested beyond the earliest stamp, it is returned unchanged so
 			// that day itself is included.
@@ -701,7 +690,7 @@ namespace HarvestManager
 
 			DateTime lastDay = ParseDatestamp(lastHarvestDatestamp);
 
-			if (granuarity.ToLower().IndexOf("hh:mm:ss") == -1) 
+			if (granularity.ToLower().IndexOf("hh:mm:ss") == -1) 
 			{
 				DateTime nextDay = lastDay.AddDays(1);
 				return nextDay.ToString("yyyy-MM-dd");
@@ -732,9 +721,9 @@ namespace HarvestManager
 				return dateStamp;
 			}
 
-			using (StreamReader StreamReader = new StreamReader(FileName))
+			using (StreamReader reader = new StreamReader(FileName))
 			{
-				LastHarvest = StreamReader.ReadLine();
+				LastHarvest = reader.ReadLine();
 			}
 
 			if (ParseDatestamp (LastHarvest) < ParseDatestamp (dateStamp)) 
@@ -842,10 +831,10 @@ namespace HarvestManager
 				fileCount = trayArray.Length;
 				if (fileCount == 0) break;
 
-				ArrayList sa = new ArrayList(fileCount);
+				ArrayList trayFiles = new ArrayList(fileCount);
 				foreach (string i in trayArray) 
 				{
-					sa.Add(i);
+					trayFiles.Add(i);
 				}
 				// With more than 50 files, a Fisher-Yates shuffle runs over the whole list. Each
 				// pass then takes a random sample, so files from one repository are not always
@@ -858,14 +847,14 @@ namespace HarvestManager
 						int n = rnd.Next(i+1);
 						if (n != i) 
 						{
-							string t = (string)sa[i];
-							sa[i] = sa[n];
-							sa[n] = t;
+							string t = (string)trayFiles[i];
+							trayFiles[i] = trayFiles[n];
+							trayFiles[n] = t;
 						}
 					}
 				}
 				fileCount = 0;
-				foreach (string trayFile in sa) 
+				foreach (string trayFile in trayFiles) 
 				{
 					// The post-increment compares the old value, so a pass handles up to 51 files.
 					// The break happens when the counter already reads 51.
